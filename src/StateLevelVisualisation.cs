@@ -37,7 +37,7 @@ public class StateLevelVisualisation : State
 			persist = GameObject.Find("LevelPersistentAnimal");
 			if(persist != null)
 			{
-				Destroy(persist);
+				GameObject.Destroy(persist);
 			}
 
 		}
@@ -47,7 +47,7 @@ public class StateLevelVisualisation : State
 	{
 		if(mGuiState != null)
 		{
-			Destroy(mGuiState.gameObject);
+			GameObject.Destroy(mGuiState.gameObject);
 		}
 	}
 	

@@ -26,7 +26,7 @@ public class StateScore : State
 	{
 		if(mGuiState != null)
 		{
-			Destroy(mGuiState.gameObject);
+			GameObject.Destroy(mGuiState.gameObject);
 		}
 	}
 	

@@ -30,7 +30,7 @@ public class StateWelcome : State
 	{
 		if(mGuiState != null)
 		{
-			Destroy(mGuiState.gameObject);
+			GameObject.Destroy(mGuiState.gameObject);
 		}
 	}
 	
