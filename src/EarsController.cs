@@ -35,7 +35,8 @@ public class EarsController : Controller
 
 			mEarsAnimationState.speed = Mathf.Min(ratio, 1.0f);
 
-			rigidbody.MoveRotation(Quaternion.FromToRotation(gameObject.transform.up, target_dir));
+			// The turn toward target_dir is applied on top of the current rotation.
+			rigidbody.MoveRotation(Quaternion.FromToRotation(gameObject.transform.up, target_dir) * rigidbody.rotation);
 		}
 	}
 }

@@ -38,7 +38,7 @@ namespace UnityEngine
         public float speed = 1;
         public WrapMode wrapMode;
         public float length => 1;
-        internal bool playing;
+        public bool enabled;
     }
 
     public class Animation : Behaviour
@@ -59,7 +59,7 @@ namespace UnityEngine
             }
         }
 
-        public bool isPlaying => mStates.Exists(s => s.playing);
+        public bool isPlaying => mStates.Exists(s => s.enabled);
 
         /// <summary>Plays the first state made, alone.</summary>
         public void Play()
@@ -73,25 +73,25 @@ namespace UnityEngine
         {
             foreach (AnimationState state in mStates)
             {
-                state.playing = false;
+                state.enabled = false;
                 state.time = 0;
             }
         }
 
         void PlayAlone(AnimationState played)
         {
-            foreach (AnimationState state in mStates) state.playing = state == played;
+            foreach (AnimationState state in mStates) state.enabled = state == played;
         }
 
         internal void Advance(float deltaTime)
         {
             foreach (AnimationState state in mStates)
             {
-                if (!state.playing || (state.time += deltaTime * state.speed) < state.length) continue;
+                if (!state.enabled || (state.time += deltaTime * state.speed) < state.length) continue;
                 if (state.wrapMode == WrapMode.Loop) state.time %= state.length;
                 else
                 {
-                    state.playing = false;
+                    state.enabled = false;
                     state.time = 0;
                 }
             }
