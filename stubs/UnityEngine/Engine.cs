@@ -75,6 +75,7 @@ namespace UnityEngine
             Gui.Clear();
             levelToLoad = sClicked = null;
             sMouseDownObject = sTouched = null;
+            sToucher = null;
             Time.time = 0;
             Random.generator = new System.Random(1);
             Input.keys.Clear();
