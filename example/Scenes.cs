@@ -36,11 +36,11 @@ public static class Scenes
     {
         Camera camera = MainCamera();
         if (scene == "Editor") Editor();
-        else if (LevelNames().Contains(scene)) Level(camera);
+        else if (sLevelNames.Contains(scene)) Level(camera);
         else if (scene != "Empty") Engine.Log("Scene '" + scene + "' couldn't be loaded");
     }
 
-    static string[] LevelNames() =>
+    static readonly string[] sLevelNames =
         JsonDocument.Parse(File.ReadAllText(DescriptorPath)).RootElement.EnumerateArray().Select(level => level.GetProperty("name").GetString()).ToArray();
 
     static Camera MainCamera()
@@ -84,7 +84,7 @@ public static class Scenes
         manager.sceneGrid = grid;
         manager.sceneAnimal = animal.AddComponent<Animal>();
         animal.AddComponent<EntitySaveScript>();
-        typeof(EditorManager).GetField("_levelToLoad", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(manager, LevelNames()[0]);
+        typeof(EditorManager).GetField("_levelToLoad", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(manager, sLevelNames[0]);
 
         Material dragged = new Material("dragged");
         manager.eyes = Part<EyesController>("Eyes", 3, 1, dragged, item =>
