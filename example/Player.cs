@@ -36,7 +36,7 @@ public static class Player
 
     public static void Run(string command)
     {
-        string[] words = command.Trim().Split(' ', 2);
+        string[] words = command.Split('#')[0].Trim().Split(' ', 2);
         string argument = words.Length > 1 ? words[1] : "";
         string[] values = argument.Split(' ');
         switch (words[0])

@@ -116,7 +116,7 @@ public class JobTests
     public void PlayStartsTheLevelWithAWeldedPhysicalCreature()
     {
         Game.Start();
-        Game.Play((Game.Leg, 2, 1), (Game.Jump, 1, 1));
+        Game.Play((Game.Leg, 2, 1), (Game.Jump, 1, 1), (Game.Body, 3, 2));
         GameObject creature = Game.Find("LevelPersistentAnimal");
         Assert.Null(Game.Find("EditorPersistentAnimal"));
         Assert.Equal(Vector3.zero, creature.transform.position);
@@ -130,6 +130,7 @@ public class JobTests
         AudioSource music = Game.Find<AudioSource>("StateManager");
         Assert.True(music.isPlaying && music.loop);
         Assert.True(Game.Find<Animation>("Leg(Clone)").isPlaying);
+        Assert.All(new[] { "Body(Clone)", "Eyes(Clone)" }, still => Assert.True(Game.Find<Animation>(still)["idle"].enabled));
         Assert.Equal(new[] { "button Retry" }, Engine.Gui);
     }
 

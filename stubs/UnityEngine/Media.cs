@@ -149,7 +149,7 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        Material[] mMaterials = new Material[0];
+        [SerializeField] Material[] mMaterials = new Material[0];
 
         /// <summary>A fresh copy each time, as in Unity.</summary>
         public Material[] materials { get => (Material[])mMaterials.Clone(); set => mMaterials = (Material[])value.Clone(); }

@@ -1,6 +1,6 @@
 // Stand-in for Unity's UnityEngine.Object and GameObject, with only the members the game calls:
 // a destroyed object equals null, Destroy waits for the end of the frame, Instantiate copies a
-// whole hierarchy.
+// whole hierarchy with the fields that Unity serializes.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -46,8 +46,9 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Copies the whole hierarchy with every field; references into the hierarchy point at the
-        /// copies. The copies get their own Start.
+        /// Copies the whole hierarchy with the fields that Unity serializes: public ones and those
+        /// marked SerializeField, unless marked NonSerialized. Other fields start fresh. References
+        /// into the hierarchy point at the copies. The copies get their own Start.
         /// </summary>
         public static Object Instantiate(Object original)
         {
@@ -62,6 +63,7 @@ namespace UnityEngine
                     foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     {
                         if (field.IsDefined(typeof(NonSerializedAttribute), false) || field.IsInitOnly) continue;
+                        if (!field.IsPublic && !field.IsDefined(typeof(SerializeField), false)) continue;
                         object value = field.GetValue(pair.Key);
                         if (value is Object reference && copies.TryGetValue(reference, out Object copy)) value = copy;
                         field.SetValue(pair.Value, value);
