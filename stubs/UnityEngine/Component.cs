@@ -1,6 +1,5 @@
 // Stand-in for Unity's Component, Behaviour, MonoBehaviour and Transform, with only the members the
 // game calls. The transform hierarchy carries translation only: rotation and scale stay local.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -8,7 +7,7 @@ namespace UnityEngine
 {
     public class Component : Object
     {
-        [field: NonSerialized] public GameObject gameObject { get; internal set; }
+        public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
         public Rigidbody rigidbody => gameObject.rigidbody;
 
@@ -25,7 +24,7 @@ namespace UnityEngine
     /// <summary>Its messages (Start, Update, OnGUI...) are private methods that Engine finds by name.</summary>
     public class MonoBehaviour : Behaviour
     {
-        [NonSerialized] internal bool started;
+        internal bool started;
 
         public static void print(object message) => Engine.Log(message.ToString());
     }
@@ -35,8 +34,8 @@ namespace UnityEngine
         public Vector3 localPosition;
         public Quaternion localRotation = Quaternion.identity;
         public Vector3 localScale = new Vector3(1, 1, 1);
-        [NonSerialized] Transform mParent;
-        [NonSerialized] internal readonly List<Transform> children = new List<Transform>();
+        Transform mParent;
+        internal readonly List<Transform> children = new List<Transform>();
 
         /// <summary>Setting the parent keeps the world position.</summary>
         public Transform parent

@@ -1,7 +1,6 @@
 // Stand-in for Unity's cameras, animation, sound, particles and assets, with only the members the
 // game calls. Nothing is drawn or heard: animations and sounds only keep time, and each sound that
 // starts is printed. Assets are blank placeholders with a name.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -43,8 +42,8 @@ namespace UnityEngine
 
     public class Animation : Behaviour
     {
-        [NonSerialized] readonly List<AnimationState> mStates = new List<AnimationState>();
-        [NonSerialized] readonly Dictionary<string, AnimationState> mStatesByName = new Dictionary<string, AnimationState>();
+        readonly List<AnimationState> mStates = new List<AnimationState>();
+        readonly Dictionary<string, AnimationState> mStatesByName = new Dictionary<string, AnimationState>();
 
         public AnimationState this[string name]
         {
@@ -115,7 +114,7 @@ namespace UnityEngine
         public bool loop;
         public float volume = 1;
         public float pitch = 1;
-        [NonSerialized] float mPlayedTime = -1;
+        float mPlayedTime = -1;
 
         public bool isPlaying => mPlayedTime >= 0;
 

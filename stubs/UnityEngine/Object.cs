@@ -11,7 +11,7 @@ namespace UnityEngine
     public class Object
     {
         public string name;
-        [NonSerialized] internal bool destroyed;
+        internal bool destroyed;
 
         public static bool operator ==(Object a, Object b) => IsAlive(a) ? ReferenceEquals(a, b) : !IsAlive(b);
         public static bool operator !=(Object a, Object b) => !(a == b);
