@@ -37,8 +37,8 @@ public class GuiStateLevelSelection : GuiState
 
         foreach (LevelInfo level_info in mLevelManager.levelTable)
         {
-            // -1 means no score was ever saved for this level name.
-            int best_score = PlayerPrefs.GetInt(level_info.name, -1);
+            // int.MinValue means no score was ever saved for this level name; a score may be negative.
+            int best_score = PlayerPrefs.GetInt(level_info.name, int.MinValue);
 
             // Unlocking is never undone here; isLocked only ever changes from true to false.
             if (is_next_level_unlocked)
@@ -46,7 +46,7 @@ public class GuiStateLevelSelection : GuiState
                 level_info.isLocked = false;
             }
 
-            if (best_score == -1)
+            if (best_score == int.MinValue)
             {
                 is_next_level_unlocked = false;
             }
@@ -126,7 +126,7 @@ public class GuiStateLevelSelection : GuiState
 
         level_entry_text += "Best : ";
 
-        if (best_score != -1)
+        if (best_score != int.MinValue)
         {
             level_entry_text += best_score;
 

@@ -20,7 +20,7 @@ public class GuiStateScore : GuiState
         // Recomputed every OnGUI call, e.g. start 25 with parts priced 5 and 3 gives 17.
         int score = level_info.startScore;
 
-        int best_score = PlayerPrefs.GetInt(level_info.name, -1);
+        int best_score = PlayerPrefs.GetInt(level_info.name, int.MinValue);
 
         foreach (Controller animal_controller in animal.GetComponentsInChildren<Controller>())
         {

@@ -54,7 +54,6 @@ public class JumpController : Controller
 
 				// Record time
 				mJumpStartTime = Time.time;
-				mLastJumpEndTime = Time.time;
 			}
 			
 			if(Input.GetKey(KeyCode.UpArrow) && mJumpStartTime >= mLastJumpEndTime) {

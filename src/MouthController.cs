@@ -124,11 +124,10 @@ public class MouthController : Controller
 				
 				snapDistanceTravelled += movement;
 				
-				Vector3 lp = transform.localPosition;
-				// Moves in local space along a world-space direction, so the two agree only when
-				// the parent is unrotated.
+				Vector3 lp = transform.position;
+				// Moves in world space, as the snap direction and distance are world-space.
 				lp += toSnapPos * movement;
-				transform.localPosition = lp;
+				transform.position = lp;
 			}
 			
 			

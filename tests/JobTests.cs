@@ -144,10 +144,16 @@ public class JobTests
         Game.Run("axis Horizontal 1", "frames 5", "axis Horizontal 0");
         Assert.True(Game.Find("Leg(Clone)").rigidbody.velocity.x > 0);
         Assert.Contains(Engine.Output, line => line.StartsWith("sound step"));
-        Game.Run("key UpArrow");
+        Game.Run("hold UpArrow");
         Assert.Contains(Engine.Output, line => line.StartsWith("sound fart"));
-        Assert.True(Game.Find("Jump(Clone)").rigidbody.velocity.y > 0);
+        Rigidbody jump = Game.Find("Jump(Clone)").rigidbody;
+        Assert.True(jump.velocity.y > 0);
         Assert.True(Game.Find<ParticleSystem>("Fart").isPlaying);
+        Game.Run("release UpArrow");
+        Assert.False(Game.Find<ParticleSystem>("Fart").isPlaying);
+        float after_release = jump.velocity.y;
+        Game.Run("hold UpArrow", "release UpArrow");
+        Assert.Equal(after_release, jump.velocity.y);
         Game.Run("hold DownArrow");
         Assert.True(Game.Printed("sound grab"));
     }
