@@ -23,15 +23,13 @@ public class EarsController : Controller
 	/// Turns the part toward world up each frame, and speeds the animation with how tilted it is.
 	/// </summary>
 	void LateUpdate() {
-		Vector3 mdown = Vector3.up;
-
-		if(gameObject.transform.up != mdown) {
-			float dist = Vector3.Angle(gameObject.transform.up, mdown);
+		if(gameObject.transform.up != Vector3.up) {
+			float dist = Vector3.Angle(gameObject.transform.up, Vector3.up);
 			// Larger angles and smaller stabilisationPower give a bigger step; values above 1 land
 			// straight on up.
 			float ratio = Time.deltaTime * (dist / stabilisationPower);
 			
-			Vector3 target_dir = Vector3.Lerp(gameObject.transform.up, mdown, ratio);
+			Vector3 target_dir = Vector3.Lerp(gameObject.transform.up, Vector3.up, ratio);
 
 			mEarsAnimationState.speed = Mathf.Min(ratio, 1.0f);
 

@@ -101,7 +101,7 @@ public class EditorItem : MonoBehaviour {
 		if(dragAndRotate) {
 			Vector2 newPosition = new Vector2(newMousePosition.x, newMousePosition.y);
 
-			Vector2 startPosition = new Vector2(transform.position.x, base.transform.position.y);
+			Vector2 startPosition = new Vector2(transform.position.x, transform.position.y);
 
 			Vector2 dir = newPosition - startPosition;
 
@@ -226,7 +226,7 @@ public class EditorItem : MonoBehaviour {
 		if(!dragged && Input.GetMouseButtonDown(1)) {
 			dragAndRotate = true;
 			rotateUI = (GameObject)Instantiate(grid.rotatePrefab);
-			rotateUI.transform.position = new Vector3(transform.position.x, base.transform.position.y, rotateUI.transform.position.z);
+			rotateUI.transform.position = new Vector3(transform.position.x, transform.position.y, rotateUI.transform.position.z);
 		}
 	}
 

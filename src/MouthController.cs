@@ -124,10 +124,8 @@ public class MouthController : Controller
 				
 				snapDistanceTravelled += movement;
 				
-				Vector3 lp = transform.position;
 				// Moves in world space, as the snap direction and distance are world-space.
-				lp += toSnapPos * movement;
-				transform.position = lp;
+				transform.position += toSnapPos * movement;
 			}
 			
 			

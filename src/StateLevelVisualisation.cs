@@ -13,7 +13,7 @@ public class StateLevelVisualisation : State
 		mGuiState = null;
 		
 		// Level
-		LevelManager level_manager = (LevelManager) GameObject.Find("StateManager").GetComponent<LevelManager>();
+		LevelManager level_manager = GameObject.Find("StateManager").GetComponent<LevelManager>();
 		LevelInfo level_info = level_manager.GetCurrentLevel();
 		
 		// Loading the level's scene here is why the interface is built later, in Update, rather
@@ -28,13 +28,12 @@ public class StateLevelVisualisation : State
 		if(mGuiState == null)
 		{
 			GameObject guiBehaviourObject = new GameObject("StateLevelSelection");
-			GameObject persist = GameObject.Find("LevelPersistentAnimal");
 			
 			mGuiState = guiBehaviourObject.AddComponent<GuiStateLevelVisualisation>();
 			mGuiState.SetStateManager(state_manager);
 			
 			// Any object left over under this name is destroyed once the preview interface exists.
-			persist = GameObject.Find("LevelPersistentAnimal");
+			GameObject persist = GameObject.Find("LevelPersistentAnimal");
 			if(persist != null)
 			{
 				GameObject.Destroy(persist);

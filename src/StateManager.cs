@@ -30,7 +30,7 @@ public class StateManager : MonoBehaviour
 		mStateTable.Add(typeof(StateLevelVisualisation), new StateLevelVisualisation());
 
 		
-		mCurrentState = mStateTable[typeof(StateWelcome)] as State;
+		mCurrentState = mStateTable[typeof(StateWelcome)];
 		mCurrentState.Enter(this);
 	}
 	
@@ -42,7 +42,7 @@ public class StateManager : MonoBehaviour
 	{
 		print (state_type.ToString());
 		mCurrentState.Exit(this);
-		mCurrentState = mStateTable[state_type] as State;
+		mCurrentState = mStateTable[state_type];
 		mCurrentState.Enter(this);
 	}
 	
