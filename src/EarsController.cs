@@ -24,10 +24,10 @@ public class EarsController : Controller
 	/// </summary>
 	void LateUpdate() {
 		if(gameObject.transform.up != Vector3.up) {
-			float dist = Vector3.Angle(gameObject.transform.up, Vector3.up);
+			float angle = Vector3.Angle(gameObject.transform.up, Vector3.up);
 			// Larger angles and smaller stabilisationPower give a bigger step; values above 1 land
 			// straight on up.
-			float ratio = Time.deltaTime * (dist / stabilisationPower);
+			float ratio = Time.deltaTime * (angle / stabilisationPower);
 			
 			Vector3 target_dir = Vector3.Lerp(gameObject.transform.up, Vector3.up, ratio);
 

@@ -117,9 +117,9 @@ public class EditorManager : MonoBehaviour {
 		foreach(FixedJoint i in editorPersistentAnimal.GetComponentsInChildren<FixedJoint>()) {
 			Destroy(i);
 		}
-		foreach(Transform i in editorPersistentAnimal.transform) {
-			foreach(Transform y in i) {
-				GameObject go = y.gameObject;
+		foreach(Transform part in editorPersistentAnimal.transform) {
+			foreach(Transform child in part) {
+				GameObject go = child.gameObject;
 				if(go.name.Contains("Stitches")) {
 					Destroy(go);
 				}

@@ -55,8 +55,8 @@ public class LevelManager : MonoBehaviour
         return mCurrentLevel;
     }
     
-    public void SetCurrentLevel(LevelInfo current_level_name)
+    public void SetCurrentLevel(LevelInfo current_level)
     {
-        mCurrentLevel = current_level_name;
+        mCurrentLevel = current_level;
     }
 }

@@ -30,7 +30,7 @@ public class MouthController : Controller
 	Animation mAnimation;
 	AudioSource mAudioSource;
 
-	Vector3 toSnapPos;
+	Vector3 snapDirection;
 	float distanceToSnapPos;
 
 	float snapDistanceTravelled;
@@ -70,14 +70,14 @@ public class MouthController : Controller
 					bool found = false;
 					float minDistance = float.MaxValue;
 					// Find the closest point in the hooked object, it will be the one to snap
-					foreach(RaycastHit i in hits) {
+					foreach(RaycastHit hit in hits) {
 						// The ray starts inside this part, so its own collider is skipped.
-						if(i.collider.gameObject == gameObject)
+						if(hit.collider.gameObject == gameObject)
 							continue;
 						
-						if(i.distance < minDistance) {
-							toSnap = i;
-							minDistance = i.distance;
+						if(hit.distance < minDistance) {
+							toSnap = hit;
+							minDistance = hit.distance;
 							found = true;
 						}
 					}
@@ -87,7 +87,7 @@ public class MouthController : Controller
 						mAudioSource.PlayOneShot(ventouseGrab);
 						// Stores the ray direction; the hit point itself is not used, only its
 						// distance.
-						toSnapPos = r.direction;
+						snapDirection = r.direction;
 						distanceToSnapPos = toSnap.distance;
 						snapDistanceTravelled = 0;
 						// Kinematic so physics does not fight the scripted move toward the
@@ -125,7 +125,7 @@ public class MouthController : Controller
 				snapDistanceTravelled += movement;
 				
 				// Moves in world space, as the snap direction and distance are world-space.
-				transform.position += toSnapPos * movement;
+				transform.position += snapDirection * movement;
 			}
 			
 			
@@ -138,7 +138,7 @@ public class MouthController : Controller
 					rigidbody.isKinematic = false;
 					rigidbody.WakeUp();
 					// Pushes back opposite the snap direction.
-					rigidbody.AddForce(-ejectForce * toSnapPos);
+					rigidbody.AddForce(-ejectForce * snapDirection);
 					state = State.Release;
 				}
 			}
