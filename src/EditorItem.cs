@@ -109,7 +109,7 @@ public class EditorItem : MonoBehaviour {
 			
 			// Screen y grows up but the angle is negated, so orientations advance clockwise; the
 			// offset shifts where index 0 sits.
-			float angd = (-ang * (360.0f / (2 * Mathf.PI)) + dragAndRotateAngleOffset) % 360.0f;    // convert to degrees
+			float angd = (-ang * Mathf.Rad2Deg + dragAndRotateAngleOffset) % 360.0f;    // convert to degrees
 			
 			if (angd < 0) {
 				angd += 360.0f;          // correct discontinuity

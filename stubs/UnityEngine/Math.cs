@@ -115,7 +115,7 @@ namespace UnityEngine
 
     public static class Mathf
     {
-        public const float PI = MathF.PI;
+        public const float Rad2Deg = 360f / (2 * MathF.PI);
         public static int RoundToInt(float f) => (int)Math.Round(f);
         public static float Min(float a, float b) => Math.Min(a, b);
         public static float Max(float a, float b) => Math.Max(a, b);
